@@ -46,7 +46,7 @@ public static class Program
             case "exit" when (collider = Touchable(rest)) != null:
                 Car().SendMessage("OnTriggerExit", collider);
                 break;
-            case "stay" when (collider = Touchable(rest.Substring(0, rest.LastIndexOf(' ')))) != null:
+            case "stay" when (collider = Touchable(rest.Substring(0, Math.Max(0, rest.LastIndexOf(' '))))) != null:
                 for (int frame = 0; frame < Math.Round(float.Parse(rest.Split(' ').Last()) * 60); frame++)
                 {
                     Car().SendMessage("OnTriggerStay", collider);
