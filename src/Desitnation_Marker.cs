@@ -17,6 +17,7 @@ public class Desitnation_Marker : MonoBehaviour
     public Image CountDownTime;
     public bool isCountDown = false;
     public bool isWatchVideoClicked;
+    public bool isParked;
     public int hitCount = 0;
     void Awake()
     {
@@ -108,8 +109,9 @@ public class Desitnation_Marker : MonoBehaviour
             {
                 parking_front.fillAmount += 0.4f * Time.deltaTime;
             }
-            if (parking_front.fillAmount == 1)
+            if (parking_front.fillAmount == 1 && !isParked)
             {
+                isParked = true;
                 gsh.hide_all_game_play_buttons();
                 StartCoroutine(delayed_levelComplete());
             }

@@ -220,7 +220,7 @@ public class Gameplay_Script_Handler : MonoBehaviour
     void Update()
     {
         //Pause game Play Dialoug;
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && !level_complete_or_fail_event)
         {
             pause_game_play();
         }
@@ -314,11 +314,11 @@ public class Gameplay_Script_Handler : MonoBehaviour
         }
         if (PlayerPrefs.GetInt("Selected_level") == 11)
         {
-            objective_dailoug.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Find your way to the parking";
+            objective_dailoug.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = "Find your way to the parking";
         }
         if (PlayerPrefs.GetInt("Selected_level") == 12)
         {
-            objective_dailoug.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Park the car without hitting anything";
+            objective_dailoug.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = "Park the car without hitting anything";
         }
         if (PlayerPrefs.GetInt("Selected_level") == 13)
         {
@@ -326,11 +326,11 @@ public class Gameplay_Script_Handler : MonoBehaviour
         }
         if (PlayerPrefs.GetInt("Selected_level") == 14)
         {
-            objective_dailoug.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Park the truck without hitting anything";
+            objective_dailoug.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = "Park the truck without hitting anything";
         }
         if (PlayerPrefs.GetInt("Selected_level") == 15)
         {
-            objective_dailoug.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "Find your way to the parking";
+            objective_dailoug.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = "Find your way to the parking";
         }
         if (PlayerPrefs.GetInt("Selected_level") == 16)
         {

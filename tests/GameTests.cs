@@ -104,6 +104,9 @@ public class GameTests
         Assert.False(gsh.pause_dailoug.activeSelf);
         Assert.True(gsh.gp_1.activeSelf && gsh.GP_sound.activeSelf);
         Assert.Equal(1, Time.timeScale);
+        Type("hit Pedestrian", "wait 3.1", "key Escape");
+        Assert.False(gsh.pause_dailoug.activeSelf);
+        Assert.True(Time.timeScale < 0.001f);
     }
 
     [Fact]
