@@ -1,4 +1,4 @@
-// One test a job of ../shared/jobs.md, then the rules they rest on; each loads the example's "Level1" scene.
+// One test for each thing the game does, then the rules those rest on; each loads the example's "Level1" scene.
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
